@@ -16,8 +16,10 @@ namespace Cynevik {
 		}
 
 		void Start() {
-			// Objects start hidden, and EnableObject activates them again.
-			gameObject.SetActive(false);
+			// Objects with disableOnStart start hidden, and EnableObject activates them again.
+			if (disableOnStart) {
+				gameObject.SetActive(false);
+			}
 		}
 
 		public void EnableObject() {

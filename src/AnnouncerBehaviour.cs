@@ -22,8 +22,8 @@ namespace Cynevik {
 		}
 
 		int GetRandomAnimationIndex() {
-			// The integer Random.Range excludes its maximum, so with a count of 1 the index is
-			// always 0.
-			return Random.Range(0, ANIMATION_COUNT);
+			// The integer Random.Range excludes its maximum, so the index is below the announcer's
+			// animationCount.
+			return Random.Range(0, announcer.animationCount);
 		}
 	}}

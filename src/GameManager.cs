@@ -92,8 +92,7 @@ namespace Cynevik
 		
 		/// <summary>
 		/// Draws up to 10 times, so that only one ice cream is out and a hat is offered only when
-		/// none is equipped or lying around. After the 10th draw the last pick is returned even if
-		/// it was rejected.
+		/// none is equipped or lying around. When the 10th draw is rejected too, a donut is returned.
 		/// </summary>
 		private GameObject GetRandomFood(){
 			bool b = false;
@@ -110,7 +109,8 @@ namespace Cynevik
 					b = true;
 				}
 				cnt++;
-				if(cnt>=10){
+				if(cnt>=10 && b==false){
+					food = donutPrefab;
 					break;
 				}
 			} while(b==false);

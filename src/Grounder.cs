@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Cynevik {
+	public class Grounder : MonoBehaviour {
+		public float heightOffset;
+	}
+}

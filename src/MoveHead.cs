@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Cynevik {
+	public class MoveHead : MonoBehaviour {
+		public float run;
+	}
+}
