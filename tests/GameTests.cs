@@ -18,8 +18,8 @@ public class GameTests {
 		return list.Last();
 	}
 
-	PropellerHatBase EquipHat() {
-		var hat = Spawn(gm.itemPrefabs[2], gm.powerups).GetComponent<PropellerHatBase>();
+	PropellerHatBase EquipHat(float lifetime = 20) {
+		var hat = Spawn(gm.itemPrefabs[2], gm.powerups, lifetime).GetComponent<PropellerHatBase>();
 		hat.gameObject.SendMessage("OnTriggerEnter", scene.head);
 		return hat;
 	}
@@ -275,7 +275,7 @@ public class GameTests {
 		scene.Wait(0.25f);
 		Assert.Contains(donut, gm.donuts);
 		Assert.InRange(donut.localScale.x, 0.1f, 0.9f);
-		var hat = EquipHat();
+		var hat = EquipHat(1);
 		var lyingHat = Spawn(gm.itemPrefabs[2], gm.powerups, 1);
 		gm.itemDestroyed.AddListener(item => Assert.Fail("only the equipped hat raises itemDestroyed"));
 		scene.Wait(2);

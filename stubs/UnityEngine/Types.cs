@@ -41,10 +41,6 @@ namespace UnityEngine {
 		public Vector3 normalized {
 			get { return this * (1 / MathF.Sqrt(Dot(this, this))); }
 		}
-
-		public override string ToString() {
-			return $"({x:0.00}, {y:0.00}, {z:0.00})";
-		}
 	}
 
 	public struct Quaternion {
