@@ -152,17 +152,13 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random random = new System.Random();
-
-		public static void InitState(int seed) {
-			random = new System.Random(seed);
-		}
+		static readonly System.Random random = new System.Random();
 
 		/// <summary>
 		/// The int form excludes max.
 		/// </summary>
 		public static int Range(int min, int max) {
-			return max > min ? random.Next(min, max) : min;
+			return random.Next(min, max);
 		}
 
 		public static float Range(float min, float max) {
