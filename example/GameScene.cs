@@ -179,7 +179,7 @@ namespace Cynevik {
 			var music = string.Join(",", Services.audio.musicChannels.Select(c => Invariant($"{c.volume:0.00}")));
 			return Invariant($"t={Time.time:0.00} donuts={gameManager.donuts.Count} iceCreams={gameManager.iceCreams.Count} hats={gameManager.powerups.Count}")
 				+ (hat ? Invariant($" equipped=hat usage={hat.usageTime:0.00}") : " equipped=none")
-				+ " hud=" + (hud.activeSelf ? "shown" : "hidden")
+				+ " hud=" + (hud && hud.activeSelf ? "shown" : "hidden")
 				+ " button=" + Fade(button) + " ring=" + Fade(timer) + Invariant($" fill={timer.GetComponent<Image>().fillAmount:0.00}")
 				+ Invariant($" timeScale={Time.timeScale} pauseMenu={(GameObject.FindWithTag("PauseMenu") ? "up" : "none")} music={music}")
 				+ " results=\"" + (results ? results.GetComponent<Text>().text : "") + "\""
