@@ -10,19 +10,22 @@ namespace Cynevik {
 		public float duration;
 
 		private CanvasRenderer renderer;
+		private bool enableCalled;
 
 		void Awake() {
 			renderer = GetComponent<CanvasRenderer>();
 		}
 
 		void Start() {
-			// Objects with disableOnStart start hidden, and EnableObject activates them again.
-			if (disableOnStart) {
+			// Objects with disableOnStart start hidden, unless EnableObject was already called, and
+			// EnableObject activates them again.
+			if (disableOnStart && !enableCalled) {
 				gameObject.SetActive(false);
 			}
 		}
 
 		public void EnableObject() {
+			enableCalled = true;
 			StartFade(0, 1);
 		}
 

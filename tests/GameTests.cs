@@ -209,9 +209,14 @@ public class GameTests {
 		enabler.duration = 1;
 		var hidden = new GameObject("Hidden");
 		hidden.AddComponent<AnimatedEnabler>().disableOnStart = true;
+		var early = new GameObject("Early");
+		var earlyEnabler = early.AddComponent<AnimatedEnabler>();
+		earlyEnabler.disableOnStart = true;
+		earlyEnabler.EnableObject();
 		scene.Wait(GameScene.FRAME_SECONDS);
 		Assert.True(shown.activeSelf);
 		Assert.False(hidden.activeSelf);
+		Assert.True(early.activeSelf);
 		enabler.EnableObject();
 		scene.Wait(0.5f);
 		Assert.Equal(0.5f, shown.GetComponent<CanvasRenderer>().GetAlpha(), 2);
