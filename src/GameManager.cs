@@ -74,7 +74,7 @@ namespace Cynevik
 			dogTube = GameObject.FindWithTag ("DogTube").GetComponent<DogTube> ();
 
 			audioPlayer.MuteAllMusic ();
-			audioPlayer.PlayMusicFromBeginningWithDefaultVolume (0);
+			audioPlayer.PlayMusicFromBeginningWithDefaultVolume (AudioPlayer.MUSIC_GAMEPLAY);
 		}
 
 		void Update ()
