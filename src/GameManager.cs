@@ -95,25 +95,25 @@ namespace Cynevik
 		/// none is equipped or lying around. When the 10th draw is rejected too, a donut is returned.
 		/// </summary>
 		private GameObject GetRandomFood(){
-			bool b = false;
+			bool accepted = false;
 			GameObject food;
 			int cnt = 0;
 			do {
 				int index = UnityEngine.Random.Range(0, itemPrefabs.Length);
 				food = itemPrefabs [index];
 				if(food.CompareTag("IceCream")){
-					b = (iceCreams.Count == 0);
+					accepted = (iceCreams.Count == 0);
 				}else if(food.CompareTag("PropellerHat")){
-					b = (_equippedPropellerHat == null) && (powerups.Count == 0);
+					accepted = (_equippedPropellerHat == null) && (powerups.Count == 0);
 				}else{
-					b = true;
+					accepted = true;
 				}
 				cnt++;
-				if(cnt>=10 && b==false){
+				if(cnt>=10 && accepted==false){
 					food = donutPrefab;
 					break;
 				}
-			} while(b==false);
+			} while(accepted==false);
 			return food;
 		}
 
@@ -137,23 +137,23 @@ namespace Cynevik
 		public void SpawnFood (GameObject foodPrefab, float lifetime)
 		{
 			// The rect's y range maps to world z.
-			float xf = UnityEngine.Random.Range (foodSpawnBounds.xMin, foodSpawnBounds.xMax);
-			float yf = UnityEngine.Random.Range (foodSpawnBounds.yMin, foodSpawnBounds.yMax);
-			float zf = terrain.GetHeight (new Vector3(xf, 0, yf));
+			float x = UnityEngine.Random.Range (foodSpawnBounds.xMin, foodSpawnBounds.xMax);
+			float z = UnityEngine.Random.Range (foodSpawnBounds.yMin, foodSpawnBounds.yMax);
+			float height = terrain.GetHeight (new Vector3(x, 0, z));
 
-			float rotationOfGeneratedFoodFocusToWorld = UnityEngine.Random.Range(0, 360);
+			float spinAngle = UnityEngine.Random.Range(0, 360);
 
-			Vector3 position = new Vector3 (xf, zf, yf);
-			Vector3 terrainNormalF = terrain.GetNormal (position); // World space normal of the terrain at the position where food is going to be spawned.
+			Vector3 position = new Vector3 (x, height, z);
+			Vector3 terrainNormal = terrain.GetNormal (position); // World space normal of the terrain at the position where food is going to be spawned.
 			Vector3 upDirection = foodPrefab.GetComponent<ItemBase> ().upDirection;
-			Quaternion rotation = Quaternion.AngleAxis (rotationOfGeneratedFoodFocusToWorld, upDirection);
+			Quaternion spin = Quaternion.AngleAxis (spinAngle, upDirection);
 			// The spin around the item's own up axis is applied first, then the tilt onto the
 			// terrain normal. Swapping the product spins around the untilted axis.
-			Quaternion rotation2 = Quaternion.FromToRotation (upDirection, terrainNormalF);
+			Quaternion tilt = Quaternion.FromToRotation (upDirection, terrainNormal);
 			GameObject food = (GameObject)Instantiate (foodPrefab);
 
 			ItemBase item = (ItemBase)food.GetComponent (typeof (ItemBase));
-			item.Init (this, position, rotation2*rotation, lifetime);
+			item.Init (this, position, tilt*spin, lifetime);
 
 			if(item.CompareTag("Donut")){
 				donuts.Add(item.transform);
@@ -174,12 +174,12 @@ namespace Cynevik
 			} else if (item.CompareTag ("PropellerHat"))
 			{
 				powerups.Remove(item);
-				ItemBase itemB = (ItemBase)item.GetComponent(typeof(ItemBase));
+				ItemBase hat = (ItemBase)item.GetComponent(typeof(ItemBase));
 				// Only the equipped hat raises itemDestroyed; hats that were never picked up are
 				// just dropped from the list.
-				if(itemB==_equippedPropellerHat){
+				if(hat==_equippedPropellerHat){
 					_equippedPropellerHat = null;
-					itemDestroyed.Invoke (itemB);
+					itemDestroyed.Invoke (hat);
 				}
 			}
 		}
