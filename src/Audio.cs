@@ -28,7 +28,7 @@ namespace Cynevik {
 			// Initialize sound channels
 			soundChannels = new AudioSource[4];
 			for (int i = 0; i < soundChannels.Length; i++) {
-				soundChannels[i] = (AudioSource) gameObject.AddComponent(typeof(AudioSource));
+				soundChannels[i] = gameObject.AddComponent<AudioSource>();
 				// These sounds keep playing while AudioListener.pause is set.
 				soundChannels[i].ignoreListenerPause = true;
 				// Doppler is off, so moving objects never shift the pitch.
@@ -38,7 +38,7 @@ namespace Cynevik {
 			// Initialize music channels from catalog
 			musicChannels = new AudioSource[catalog.music.Length];
 			for (int i = 0; i < musicChannels.Length; i++) {
-				musicChannels[i] = (AudioSource) gameObject.AddComponent(typeof(AudioSource));
+				musicChannels[i] = gameObject.AddComponent<AudioSource>();
 				musicChannels[i].clip = catalog.music[i];
 				// Music starts at MUSIC_MAX_VOLUME, not at the catalog volume.
 				musicChannels[i].volume = MUSIC_MAX_VOLUME;
@@ -183,8 +183,7 @@ namespace Cynevik {
 
 		int FindFreeChannelIndex() {
 			for(int i = 0; i < soundChannels.Length; i++) {
-				AudioSource src = soundChannels[i];
-				if(!src.isPlaying) {
+				if(!soundChannels[i].isPlaying) {
 					return i;
 				}
 			}

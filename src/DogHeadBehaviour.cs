@@ -15,8 +15,7 @@ namespace Cynevik {
 				&& stateInfo.normalizedTime >= 1f) {
 				// The flag is never reset, so this fires once per behaviour instance after Collide
 				// finishes.
-				var gameMan = GameManager.instance;
-				gameMan.DoPostCollision();
+				GameManager.instance.DoPostCollision();
 				collisionTriggered = true;
 			}
 		}

@@ -152,7 +152,7 @@ namespace Cynevik
 			Quaternion tilt = Quaternion.FromToRotation (upDirection, terrainNormal);
 			GameObject food = (GameObject)Instantiate (foodPrefab);
 
-			ItemBase item = (ItemBase)food.GetComponent (typeof (ItemBase));
+			ItemBase item = food.GetComponent<ItemBase> ();
 			item.Init (this, position, tilt*spin, lifetime);
 
 			if(item.CompareTag("Donut")){
@@ -174,7 +174,7 @@ namespace Cynevik
 			} else if (item.CompareTag ("PropellerHat"))
 			{
 				powerups.Remove(item);
-				ItemBase hat = (ItemBase)item.GetComponent(typeof(ItemBase));
+				ItemBase hat = item.GetComponent<ItemBase>();
 				// Only the equipped hat raises itemDestroyed; hats that were never picked up are
 				// just dropped from the list.
 				if(hat==_equippedPropellerHat){
